@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.Common;
+using BodyNaviCtrl.DataAccess.Database;
 
 namespace BodyNaviCtrl
 {
@@ -322,7 +323,7 @@ namespace BodyNaviCtrl
             m_PatInfo.OriginalHospitalID = HID;
             m_PatInfo.OriginalPatientID = PID;
 
-            new DataReader();
+            new DBAccess();
         }
 
         #endregion
@@ -339,7 +340,7 @@ namespace BodyNaviCtrl
             //根据参数查询目录数据库并加到BodyNavigation的集合中
             BodyNaviItemList bniList = new BodyNaviItemList();
 
-            DataReader drWrapper = new DataReader();
+            DBAccess drWrapper = new DBAccess();
             drWrapper.LogOn( "VM_VMIAS_VICO", "system", "YOUR_DB_PASSWORD" );
 
             foreach ( string strParam in aryParams )
