@@ -231,7 +231,7 @@ namespace BodyNaviCtrl.DataAccess.Database
                     tabPIM.PATIENT_LOCAL_IDColumn,
                     tabPIM.HOSPITAL_CODEColumn,
                     tabIPI.PATIENT_IDColumn,
-                    tabPIM.PATIENT_LOCAL_IDColumn,
+                    tabPIM.PATIENT_IDColumn,
                     tabIPI.HOSPITAL_CODEColumn,
                     tabPIM.HOSPITAL_CODEColumn,
                     tabIPI.ACT_CODEColumn,
