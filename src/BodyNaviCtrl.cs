@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Windows.Forms;
 using System.Data.Common;
 using BodyNaviCtrl.DataAccess.Database;
@@ -341,7 +342,7 @@ namespace BodyNaviCtrl
             BodyNaviItemList bniList = new BodyNaviItemList();
 
             DBAccess drWrapper = new DBAccess();
-            drWrapper.LogOn( "VM_VMIAS_VICO", "system", "YOUR_DB_PASSWORD" );
+            drWrapper.LogOn( "VM_VMIAS_VICO", ConfigurationManager.AppSettings["BodyNaviCtrl.DbUser"], ConfigurationManager.AppSettings["BodyNaviCtrl.DbPassword"] );
 
             foreach ( string strParam in aryParams )
             {

@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Stand-in for the hospital's Oracle server: installs Debian's PostgreSQL where it is missing,
-# starts its cluster, and creates the login role that the control's FSCommand handler passes to
-# LogOn, that role's default database and the schema from src/DataAccess/Database/schema.sql.
+# starts its cluster, and creates the login role of example/App.config and tests/App.config that
+# the control passes to LogOn, that role's default database and the schema from
+# src/DataAccess/Database/schema.sql.
 # Run as root.
 set -euo pipefail
 cd "$(dirname "$0")/.."

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Text;
 using System.Windows.Forms;
 using AxShockwaveFlashObjects;
 using Xunit;
@@ -52,6 +53,10 @@ namespace BodyNaviCtrl.Tests
                 .Invoke( bnic, new object[] { new MouseEventArgs( MouseButtons.Left, 2, 0, 0, 0 ) } );
             Assert.Same( bnic.BNI, clicked );
             Assert.Equal( "门诊", clicked.TypeName );
+
+            // The logon comes from the host's settings, not from the control's assembly.
+            string assembly = BitConverter.ToString( File.ReadAllBytes( typeof( BodyNaviCtrl ).Assembly.Location ) );
+            Assert.DoesNotContain( BitConverter.ToString( Encoding.Unicode.GetBytes( PatientRecords.Password ) ), assembly );
         }
     }
 }
