@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using BodyNaviCtrl.DataAccess.Database;
+using BodyNaviCtrl.DataAccess.DataSet;
 using Xunit;
 
 namespace BodyNaviCtrl.Tests
@@ -42,6 +43,30 @@ namespace BodyNaviCtrl.Tests
 
             Assert.Equal( new[] { "住院", "门诊" }, list.ConvertAll( bni => bni.TypeName ) );
             Assert.Equal( new[] { "TP1", "TH2", "TL2", "B1" }, list[0].IndexList );
+        }
+
+        class SqlRunner : DBAccess
+        {
+            public object Scalar( string sql, params object[] tblCols )
+            {
+                using ( DbCommand command = DbConnection.CreateCommand() )
+                {
+                    command.CommandText = FormatSQL( sql, tblCols );
+                    return command.ExecuteScalar();
+                }
+            }
+        }
+
+        [Fact]
+        public void FormatSqlGivesATableWithoutAliasAValidOne()
+        {
+            SqlRunner db = new SqlRunner();
+            db.LogOn( PatientRecords.Server, PatientRecords.User, PatientRecords.Password );
+            MEDNA.ILL_PART_INDEXDataTable table = new MEDNA.ILL_PART_INDEXDataTable();
+            table.Namespace = "MEDNA";
+
+            Assert.Equal( 5L, db.Scalar( "select count({0}) from {1} where {0}='TP1'", table.PATIENT_IDColumn, table ) );
+            Assert.InRange( table.Alias.Length, 1, 30 );
         }
 
         [Fact]

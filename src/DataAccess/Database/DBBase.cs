@@ -113,7 +113,8 @@ namespace BodyNaviCtrl.DataAccess.Database
             }
             if ( alias.Alias == null || alias.Alias.Length == 0 )
             {
-                alias.Alias = "t" + Guid.NewGuid().ToString();
+                // 别名须为合法的Oracle标识符：不含连字符，不超过30个字符
+                alias.Alias = "t" + Guid.NewGuid().ToString( "N" ).Substring( 0, 29 );
             }
             return alias.Alias;
         }
