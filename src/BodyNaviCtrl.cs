@@ -354,7 +354,14 @@ namespace BodyNaviCtrl
                 }
             }
 
-            //删除原有的Label
+            //删除原有的Label并释放
+            foreach ( TableLayoutPanel tlp in new TableLayoutPanel[] { tlpVisitResult, tlpExamResult, tlpLabTestResult, tlpOperationResult } )
+            {
+                for ( int i = tlp.Controls.Count - 1; i >= 0; i-- )
+                {
+                    tlp.Controls[i].Dispose();
+                }
+            }
             tlpVisitResult.Controls.Clear();
             tlpExamResult.Controls.Clear();
             tlpLabTestResult.Controls.Clear();
