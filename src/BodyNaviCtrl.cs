@@ -353,6 +353,7 @@ namespace BodyNaviCtrl
                     bniList.AddRange( bniListTemp );
                 }
             }
+            drWrapper.LogOff();
 
             //删除原有的Label并释放
             foreach ( TableLayoutPanel tlp in new TableLayoutPanel[] { tlpVisitResult, tlpExamResult, tlpLabTestResult, tlpOperationResult } )

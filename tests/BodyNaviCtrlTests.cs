@@ -43,7 +43,10 @@ namespace BodyNaviCtrl.Tests
             Assert.Equal( "检验(1)", TextOf( ctrl, "lblLabTest" ) );
             Assert.Equal( "手术(1)", TextOf( ctrl, "lblOperation" ) );
 
+            long sessions = PatientRecords.Sessions();
             flash.ClickBodyParts( "TPA" );
+            flash.ClickBodyParts( "TPA" );
+            Assert.True( PatientRecords.Sessions() <= sessions );
             Assert.Equal( "就诊(2)", TextOf( ctrl, "lblVisit" ) );
             Assert.Equal( "检查(0)", TextOf( ctrl, "lblExam" ) );
             Assert.Equal( "手术(0)", TextOf( ctrl, "lblOperation" ) );

@@ -48,6 +48,20 @@ namespace BodyNaviCtrl.Tests
             }
         }
 
+        /// <summary>
+        /// Sessions that the login role holds on the server, this count's own among them.
+        /// </summary>
+        public static long Sessions()
+        {
+            using ( NpgsqlConnection connection = new NpgsqlConnection( "Host=localhost;Username=" + User + ";Password=" + Password ) )
+            using ( NpgsqlCommand command = new NpgsqlCommand( "select count(*) from pg_stat_activity where usename = @p0", connection ) )
+            {
+                connection.Open();
+                command.Parameters.AddWithValue( "p0", User );
+                return (long)command.ExecuteScalar();
+            }
+        }
+
         static void Execute( NpgsqlConnection connection, string sql, params object[] values )
         {
             using ( NpgsqlCommand command = new NpgsqlCommand( sql, connection ) )
