@@ -16,10 +16,11 @@ namespace BodyNaviCtrl.Tests
         public const string Server = "VM_VMIAS_VICO";
         public const string User = "system";
         public const string Password = "YOUR_DB_PASSWORD";
+        const string ConnectionString = "Host=localhost;Username=" + User + ";Password=" + Password;
 
         public static void Seed()
         {
-            using ( NpgsqlConnection connection = new NpgsqlConnection( "Host=localhost;Username=" + User + ";Password=" + Password ) )
+            using ( NpgsqlConnection connection = new NpgsqlConnection( ConnectionString ) )
             {
                 connection.Open();
                 Execute( connection, "delete from MEDNA.ILL_PART_INDEX where PATIENT_ID = @p0", "TP1" );
@@ -53,7 +54,7 @@ namespace BodyNaviCtrl.Tests
         /// </summary>
         public static long Sessions()
         {
-            using ( NpgsqlConnection connection = new NpgsqlConnection( "Host=localhost;Username=" + User + ";Password=" + Password ) )
+            using ( NpgsqlConnection connection = new NpgsqlConnection( ConnectionString ) )
             using ( NpgsqlCommand command = new NpgsqlCommand( "select count(*) from pg_stat_activity where usename = @p0", connection ) )
             {
                 connection.Open();
