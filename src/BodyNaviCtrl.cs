@@ -334,26 +334,24 @@ namespace BodyNaviCtrl
         private void axShockwaveFlash1_FSCommand( object sender, AxShockwaveFlashObjects._IShockwaveFlashEvents_FSCommandEvent e )
         {
             //从Flash传过来的参数按照","进行分隔
-            string strParamList = e.args;
-            char[] separator = { ',' };
-            string[] aryParams = strParamList.Split( separator );
+            string[] aryParams = e.args.Split( ',' );
 
             //根据参数查询目录数据库并加到BodyNavigation的集合中
             BodyNaviItemList bniList = new BodyNaviItemList();
 
-            DBAccess drWrapper = new DBAccess();
-            drWrapper.LogOn( "VM_VMIAS_VICO", ConfigurationManager.AppSettings["BodyNaviCtrl.DbUser"], ConfigurationManager.AppSettings["BodyNaviCtrl.DbPassword"] );
+            DBAccess dbAccess = new DBAccess();
+            dbAccess.LogOn( "VM_VMIAS_VICO", ConfigurationManager.AppSettings["BodyNaviCtrl.DbUser"], ConfigurationManager.AppSettings["BodyNaviCtrl.DbPassword"] );
 
             foreach ( string strParam in aryParams )
             {
                 //调用病历命令读取数据并拼凑
                 BodyNaviItemList bniListTemp = new BodyNaviItemList();
-                if ( 0 == drWrapper.SearchBodyNavigationInfo( m_PatInfo.OriginalHospitalID, m_PatInfo.OriginalPatientID, strParam, bniListTemp ) )
+                if ( 0 == dbAccess.SearchBodyNavigationInfo( m_PatInfo.OriginalHospitalID, m_PatInfo.OriginalPatientID, strParam, bniListTemp ) )
                 {
                     bniList.AddRange( bniListTemp );
                 }
             }
-            drWrapper.LogOff();
+            dbAccess.LogOff();
 
             //删除原有的Label并释放
             foreach ( TableLayoutPanel tlp in new TableLayoutPanel[] { tlpVisitResult, tlpExamResult, tlpLabTestResult, tlpOperationResult } )
