@@ -102,26 +102,25 @@ namespace BodyNaviCtrl.DataAccess.Database
                     bodyNaviItemTemp.TopicList.Add(dtTemp.ToString(DATE_TIME_FORMAT));
                     bodyNaviItemTemp.TopicList.Add(GetStringValue(dbReader, i++));
                     bodyNaviItemTemp.TopicList.Add(GetStringValue(dbReader, i++));
-                    string strTemp = GetStringValue(dbReader, i++);
+                    string strTopic = GetStringValue(dbReader, i++);
                     // A topic such as "a;b;c" adds three entries, and "a;;b" adds an empty middle
                     // entry, because Split keeps empty parts.
-                    string[] strParts = strTemp.Split(';');
+                    string[] strTopicParts = strTopic.Split(';');
                     int j, jMax;
-                    for (j = 0, jMax = strParts.GetLength(0); j < jMax; j++)
+                    for (j = 0, jMax = strTopicParts.GetLength(0); j < jMax; j++)
                     {
-                        bodyNaviItemTemp.TopicList.Add(strParts[j]);
+                        bodyNaviItemTemp.TopicList.Add(strTopicParts[j]);
                     }
                     // IndexList always starts with patient ID, hospital code and local ID,
                     // followed by each piece of the extended index.
                     bodyNaviItemTemp.IndexList.Add(GetStringValue(dbReader, i++));
                     bodyNaviItemTemp.IndexList.Add(GetStringValue(dbReader, i++));
                     bodyNaviItemTemp.IndexList.Add(GetStringValue(dbReader, i++));
-                    string strTemp1 = GetStringValue(dbReader, i++);
-                    string[] strParts1 = strTemp1.Split(';');
-                    int j1, jMax1;
-                    for (j1 = 0, jMax1 = strParts1.GetLength(0); j1 < jMax1; j1++)
+                    string strIndexEx = GetStringValue(dbReader, i++);
+                    string[] strIndexExParts = strIndexEx.Split(';');
+                    for (j = 0, jMax = strIndexExParts.GetLength(0); j < jMax; j++)
                     {
-                        bodyNaviItemTemp.IndexList.Add(strParts1[j1]);
+                        bodyNaviItemTemp.IndexList.Add(strIndexExParts[j]);
                     }
                     // Only rows whose type name equals 门诊 get the visit date (DATE_FORMAT, without
                     // time) appended as a final index key, so those index lists are one entry
@@ -139,8 +138,7 @@ namespace BodyNaviCtrl.DataAccess.Database
             {
                 // The original exception is kept as InnerException, and its message follows the
                 // generic text.
-                Exception myErr = new Exception("数据访问错误\r\n" + err.Message, err);
-                throw myErr;
+                throw new Exception("数据访问错误\r\n" + err.Message, err);
             }
             finally
             {
@@ -252,22 +250,21 @@ namespace BodyNaviCtrl.DataAccess.Database
                     bodyNaviItemTemp.TopicList.Add(dtTemp.ToString(DATE_TIME_FORMAT));
                     bodyNaviItemTemp.TopicList.Add(GetStringValue(dbReader, i++));
                     bodyNaviItemTemp.TopicList.Add(GetStringValue(dbReader, i++));
-                    string strTemp = GetStringValue(dbReader, i++);
-                    string[] strParts = strTemp.Split(';');
+                    string strTopic = GetStringValue(dbReader, i++);
+                    string[] strTopicParts = strTopic.Split(';');
                     int j, jMax;
-                    for (j = 0, jMax = strParts.GetLength(0); j < jMax; j++)
+                    for (j = 0, jMax = strTopicParts.GetLength(0); j < jMax; j++)
                     {
-                        bodyNaviItemTemp.TopicList.Add(strParts[j]);
+                        bodyNaviItemTemp.TopicList.Add(strTopicParts[j]);
                     }
                     bodyNaviItemTemp.IndexList.Add(GetStringValue(dbReader, i++));
                     bodyNaviItemTemp.IndexList.Add(GetStringValue(dbReader, i++));
                     bodyNaviItemTemp.IndexList.Add(GetStringValue(dbReader, i++));
-                    string strTemp1 = GetStringValue(dbReader, i++);
-                    string[] strParts1 = strTemp1.Split(';');
-                    int j1, jMax1;
-                    for (j1 = 0, jMax1 = strParts1.GetLength(0); j1 < jMax1; j1++)
+                    string strIndexEx = GetStringValue(dbReader, i++);
+                    string[] strIndexExParts = strIndexEx.Split(';');
+                    for (j = 0, jMax = strIndexExParts.GetLength(0); j < jMax; j++)
                     {
-                        bodyNaviItemTemp.IndexList.Add(strParts1[j1]);
+                        bodyNaviItemTemp.IndexList.Add(strIndexExParts[j]);
                     }
                     // Same rule as above: 门诊 rows get a trailing date-only index key.
                     if (String.Compare(
@@ -282,8 +279,7 @@ namespace BodyNaviCtrl.DataAccess.Database
             }
             catch (Exception err)
             {
-                Exception myErr = new Exception("数据访问错误\r\n" + err.Message, err);
-                throw myErr;
+                throw new Exception("数据访问错误\r\n" + err.Message, err);
             }
             finally
             {
