@@ -69,8 +69,7 @@ namespace BodyNaviCtrl.DataAccess.Database
             }
             catch ( DbException ex )
             {
-                Exception exception = new Exception( string.Format( "{0}", ex.Message ), ex );
-                throw exception;
+                throw new Exception( ex.Message, ex );
             }
         }
 
@@ -92,8 +91,7 @@ namespace BodyNaviCtrl.DataAccess.Database
             }
             catch ( DbException ex )
             {
-                Exception exception = new Exception( string.Format( "{0}", ex.Message ), ex );
-                throw exception;
+                throw new Exception( ex.Message, ex );
             }
         }
 
